@@ -40,11 +40,12 @@ namespace VeldeTo
         public int Hodnotaint2;//navratová hodnota metody Výkon;
 
         public int Recv;//promenna vnitrního podprogramu Pripsp1()
+        public string AdresaModulu = "192.168.1.14";//IP adresa wifi modulu
 
         public void Pripsp()//metoda pripojenie k wifi modulu komunikujicího pres TCP/IP
         {
             // The constructor connects synchronously and throws if the module cannot be reached.
-            Modul = new TcpClient("192.168.1.14", 2000);
+            Modul = new TcpClient(AdresaModulu, 2000);
 
         }
         public void Pripsp1()//metoda pripojenie k wifi modulu komunikujicího pres TCP/IP na pozadi
