@@ -12,7 +12,7 @@ namespace VeldeTo
     {
         static void Main(string[] args)
         {
-            Obsluz(Naslouchej(), args);
+            Obsluz(Prijmi(Naslouchej()), args);
         }
 
         public static TcpListener Naslouchej()//otevre port 2000 na loopback
@@ -23,11 +23,17 @@ namespace VeldeTo
             return Posluchac;
         }
 
-        public static void Obsluz(TcpListener Posluchac, string[] Argumenty)//Argumenty: Chip ID, pak hodnoty
+        public static TcpClient Prijmi(TcpListener Posluchac)//prijme jedine spojeni
         {
-            using (TcpClient Klient = Posluchac.AcceptTcpClient())
+            TcpClient Klient = Posluchac.AcceptTcpClient();
+            Posluchac.Stop();//obsluhuje jen jedno spojeni
+            return Klient;
+        }
+
+        public static void Obsluz(TcpClient Klient, string[] Argumenty)//Argumenty: Chip ID, pak hodnoty
+        {
+            using (Klient)
             {
-                Posluchac.Stop();//obsluhuje jen jedno spojeni
                 NetworkStream Ns = Klient.GetStream();
                 Posli(Ns, "Modul pripraven\r\n");//pozdrav po pripojeni
                 byte[] Data = new byte[1024];

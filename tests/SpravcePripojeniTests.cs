@@ -12,9 +12,10 @@ namespace VeldeTo
         static SpravcePripojeni Pripoj(params string[] Argumenty)//spusti nahradu modulu a pripoji se k ni
         {
             TcpListener Posluchac = ModulStub.Naslouchej();
-            Task.Run(() => ModulStub.Obsluz(Posluchac, Argumenty));
             SpravcePripojeni Spravce = new SpravcePripojeni { AdresaModulu = "127.0.0.1" };
             Spravce.Pripsp();
+            TcpClient Klient = ModulStub.Prijmi(Posluchac);//port se uvolni jeste v teto zkousce
+            Task.Run(() => ModulStub.Obsluz(Klient, Argumenty));
             return Spravce;
         }
 
