@@ -168,12 +168,14 @@ namespace VeldeTo
             HodnotanapetiU22 = Hodnotadouble2 / 1000.0 * 8.8338 - 219.83;
             HodnotaNapetiDel = HodnotanapetiU22 + 0.0657;
             // NapetiPol is a ring of 10 slots, and Poradi wraps back to 0 after 9. Jmenovatel
-            // counts the filled slots and stops at 10.
+            // counts the filled slots and stops at 10; the result is their arithmetic mean.
             NapetiPol[Poradi] = HodnotaNapetiDel;
             if (Jmenovatel < 10) { Jmenovatel++; }
             Poradi++;
             if (Poradi == 10) { Poradi = 0; }
-            return NapetiPrum0 = HodnotaNapetiDel;
+            double Soucet = 0.0;//soucet ulozenych hodnot, prazdne sloty jsou 0
+            foreach (double Napeti in NapetiPol) { Soucet += Napeti; }
+            return NapetiPrum0 = Soucet / Jmenovatel;//aritmeticky prumer poslednich hodnot
         }
         public double Napetism()//aritmeticky průmer napětí vysílaný jako 16bitové slovo, 1 LSB je 46µV
         {

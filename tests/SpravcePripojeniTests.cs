@@ -59,16 +59,18 @@ namespace VeldeTo
             Assert.Equal(0.0, Spravce.Teplotasm(), 6);
             Spravce.Hodnotaodporu2 = 138.5;
             Assert.Equal(100.0, Spravce.Teplotasm(), 0);
-            for (int i = 1; i < 10; i++)
+            Spravce.Hodnotaint2 = 40000;
+            Assert.Equal((45.2497 + 133.5877) / 2, Spravce.Prumersm(), 4);//prumer dvou hodnot
+            for (int i = 2; i < 10; i++)
             {
                 Spravce.Prumersm();
             }
             Assert.Equal(0, Spravce.Poradi);//kruh se vratil na slot 0
-            Spravce.Hodnotaint2 = 40000;
-            Spravce.Prumersm();
+            Spravce.Hodnotaint2 = 30000;
+            Assert.Equal((45.2497 + 9 * 133.5877) / 10, Spravce.Prumersm(), 4);//prumer poslednich 10
             Assert.Equal(10, Spravce.Jmenovatel);
-            Assert.Equal(Spravce.NapetiPrum0, Spravce.NapetiPol[0]);
-            Assert.Equal(45.2497, Spravce.NapetiPol[1], 4);
+            Assert.Equal(45.2497, Spravce.NapetiPol[0], 4);
+            Assert.Equal(133.5877, Spravce.NapetiPol[1], 4);
         }
 
         [Fact]
