@@ -17,8 +17,8 @@ namespace VeldeTo
 
         public string Input;//proměnná do které se ukládá vysílaný řetězec
         public string StringData;//přijímaná data zpracovaná na řetězec
-        public double KonstantaA = (0.0039083); //zde zadejte svoji hodnotu koeficientu A pro prepocet odporu na teplotu
-        public double KonstantaB = (-0.000000575);//zde zadejte svoji hodnotu koeficientu B pro prepocet odporu na teplotu
+        public double KonstantaA = 0.0039083; //zde zadejte svoji hodnotu koeficientu A pro prepocet odporu na teplotu
+        public double KonstantaB = -0.000000575;//zde zadejte svoji hodnotu koeficientu B pro prepocet odporu na teplotu
         public bool Jizodpojen = false;//zda je prave odpojen
         public double Hodnotadouble2; //navratova hodnota pro rozriz vykonu
         public double HodnotanapetiU22;//navratova hodnota pro napeti U2
@@ -162,7 +162,7 @@ namespace VeldeTo
         }
         public double Prumersm()//vystup prikazu pro doposud přijatý příkaz převaděcí data do finální podoby
         {
-            Hodnotadouble2 = Convert.ToDouble(Hodnotaint2);
+            Hodnotadouble2 = Hodnotaint2;
             // Linear scaling of the raw integer. For example, 30000 gives 30000/1000·8.8338 −
             // 219.83 = 45.184, and adding 0.0657 gives 45.2497.
             HodnotanapetiU22 = Hodnotadouble2 / 1000.0 * 8.8338 - 219.83;
@@ -195,7 +195,7 @@ namespace VeldeTo
             // Solves R = 100·(1 + A·t + B·t²) for t, the quadratic multiplied through by 5. For
             // example, R = 100 gives sqrt(25·A²) − 5·A = 0, so t = 0. A negative value under the
             // root makes Math.Sqrt return NaN.
-            return (Hodnotateploty2 = ((Math.Sqrt((Pododmocninou = KonstantaB * Hodnotaodporu2 - 100.0 * KonstantaB + 25.0 * Math.Pow(KonstantaA, 2.0))) - 5.0 * KonstantaA) / (10.0 * KonstantaB)));
+            return Hodnotateploty2 = (Math.Sqrt(Pododmocninou = KonstantaB * Hodnotaodporu2 - 100.0 * KonstantaB + 25.0 * Math.Pow(KonstantaA, 2.0)) - 5.0 * KonstantaA) / (10.0 * KonstantaB);
 
         }
     }
