@@ -101,17 +101,17 @@ namespace VeldeTo
         }
         public int Celeksm()//metoda na prepocet protokolu do uzitecné podoby
         {
-            bool stav;
-            bool stav1;
+            bool chybaPrenosu;
+            bool chybaOdpovedi;
             if (Modul.Connected)
             {
                 do//kontrola chyby
                 {
-                    // A FormatException during send or read sets stav, so the query is sent again.
+                    // A FormatException during send or read sets chybaPrenosu, so the query is sent again.
                     do
                     {
-                        stav = false;
-                        stav1 = false;
+                        chybaPrenosu = false;
+                        chybaOdpovedi = false;
                         // The stream is fetched again on every retry so that each attempt uses the
                         // current connection.
                         Ns2 = Modul.GetStream();//zda je zahajeno spojeni
@@ -124,7 +124,7 @@ namespace VeldeTo
                         }
                         catch (FormatException)//odchytí očekávanou chybu při komunikační chybu v tcp/ip lince
                         {
-                            stav = true;
+                            chybaPrenosu = true;
                         }
                         catch (System.IO.IOException)//odchytí očekávanou chybu ve spojení, chyba vnitřní logiky
                         {
@@ -133,7 +133,7 @@ namespace VeldeTo
                             return Hodnotaint2 = int.MaxValue;
                         }
                     }
-                    while (stav);
+                    while (chybaPrenosu);
 
 
                     StringData2 = Encoding.ASCII.GetString(Data2, 0, Recv2);//prevod tokoveho souboru na retezec
@@ -149,10 +149,10 @@ namespace VeldeTo
                     }
                     catch (Exception)
                     {
-                        stav1 = true;
+                        chybaOdpovedi = true;
                     }
                 }
-                while (stav1);
+                while (chybaOdpovedi);
                 return Hodnotaint2;//navraci hodnotu o výkonu
             }
             else
