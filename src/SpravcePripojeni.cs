@@ -170,9 +170,9 @@ namespace VeldeTo
             // NapetiPol is a ring of 10 slots, and Poradi wraps back to 0 after 9. Jmenovatel
             // counts the filled slots and stops at 10; the result is their arithmetic mean.
             NapetiPol[Poradi] = HodnotaNapetiDel;
-            if (Jmenovatel < 10) { Jmenovatel++; }
+            if (Jmenovatel < NapetiPol.Length) { Jmenovatel++; }
             Poradi++;
-            if (Poradi == 10) { Poradi = 0; }
+            if (Poradi == NapetiPol.Length) { Poradi = 0; }
             double Soucet = 0.0;//soucet ulozenych hodnot, prazdne sloty jsou 0
             foreach (double Napeti in NapetiPol) { Soucet += Napeti; }
             return NapetiPrum0 = Soucet / Jmenovatel;//aritmeticky prumer poslednich hodnot
