@@ -1,7 +1,6 @@
 // Náhrada Wi-Fi modulu (zařízení) pro zkoušky a ukázku, ne skutečný firmware: naslouchá na 127.0.0.1:2000,
 // obslouží jedno spojení, pošle pozdrav, na "$$$" odpoví Chip ID a na každé "show q 3" další hodnotou.
 // Příkazová řádka: Chip ID, pak hodnoty jako desítková čísla; co není číslo, pošle jak stojí.
-using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
